@@ -156,9 +156,12 @@ public class Board : MonoBehaviour
                         lastCutSquare.Add(squares[(int) square[k].x, (int) square[k].y]);
                         asrc.PlayOneShot(cutSound[UnityEngine.Random.Range(0, cutSound.Length)]);
                     }
+                    if (!squares[(int) square[k].x, (int) square[k].y].hasPiece)    //nur neu besetzte Squares werden beim Undo geleert
+                    {
+                        lastPlacedSquare.Add(squares[(int) square[k].x, (int) square[k].y]);
+                    }
                     squares[(int)square[k].x, (int)square[k].y].hasPiece = true;
                     squares[(int) square[k].x, (int) square[k].y].isWhite = currentIsWhite;
-                    lastPlacedSquare.Add(squares[(int) square[k].x, (int) square[k].y]);
                     asrc.PlayOneShot(placeSound[UnityEngine.Random.Range(0, placeSound.Length)]);
                 }
             }
