@@ -272,19 +272,19 @@ public class Board : MonoBehaviour
 
     bool CheckBlackWin()    //Wenn Schwarz gewonnen hat
     {
-        List<Piece> one = new List<Piece>();    //Schwarze Pieces in erster Zeile
+        List<Piece> connected = new List<Piece>();    //Schwarze Pieces in erster Zeile
         for (int i = 0; i<8; i++)   //erste Zeile wird als erstes geprüft
         {
             if (!pieces[0,i].isWhite && pieces[0, i].hasPiece)     //wo Schwarze Chips sind in i-ter Position
             {
-                one.Add(pieces[0,i]);
+                connected.Add(pieces[0,i]);
             }
         }
 
         for (int i = 0; i < 60; i++)   //Max 60 Checks (Besser als while-Schleife, die CPU blockt; Gewisser Wert (z.B.; 10) reicht ANSCHEINEND nicht aus)
         {
-            List<Piece> two = new List<Piece>();    //Alle Pieces, die gefunden wurden, um an zwei Chips dran zu sein, welche auch der richtigen Farbe entsprechen
-            foreach (Piece piece in one)
+            List<Piece> found = new List<Piece>();    //Alle Pieces, die gefunden wurden, um an zwei Chips dran zu sein, welche auch der richtigen Farbe entsprechen
+            foreach (Piece piece in connected)
             {
                 int b = piece.i;
                 int c = piece.j;
@@ -316,9 +316,9 @@ public class Board : MonoBehaviour
                         {
                             if (!cuttableSquare((int) square[k].x, (int) square[k].y))    //cutting
                             {
-                                if (!one.Contains(pieces[(int)neighbor[k].x, (int)neighbor[k].y]))
+                                if (!connected.Contains(pieces[(int)neighbor[k].x, (int)neighbor[k].y]))
                                 {
-                                    two.Add(pieces[(int)neighbor[k].x, (int)neighbor[k].y]);
+                                    found.Add(pieces[(int)neighbor[k].x, (int)neighbor[k].y]);
                                     if((int) neighbor[k].x == 7)
                                     {
                                         return true;
@@ -333,9 +333,9 @@ public class Board : MonoBehaviour
                     if (neig.x >= 0 && neig.x <= 7 && neig.y >= 0 && neig.y <= 7 && pieces[(int)neig.x, (int)neig.y].hasPiece
                     && !pieces[(int)neig.x, (int)neig.y].isWhite)    //valid points and chip at edge and chip-color is correct
                     {
-                        if (!one.Contains(pieces[(int)neig.x, (int)neig.y]))
+                        if (!connected.Contains(pieces[(int)neig.x, (int)neig.y]))
                         {
-                            two.Add(pieces[(int)neig.x, (int)neig.y]);
+                            found.Add(pieces[(int)neig.x, (int)neig.y]);
                             if ((int)neig.x == 7)
                             {
                                 return true;
@@ -344,9 +344,9 @@ public class Board : MonoBehaviour
                     }
                 }
             }
-            foreach (Piece piece in two)
+            foreach (Piece piece in found)
             {
-                one.Add(piece);
+                connected.Add(piece);
             }
         }
         return false;
@@ -354,19 +354,19 @@ public class Board : MonoBehaviour
     
     bool CheckWhiteWin()    //Wenn Weiß gewonnen hat
     {
-        List<Piece> one = new List<Piece>();    //Weiße Pieces in erster Zeile
+        List<Piece> connected = new List<Piece>();    //Weiße Pieces in erster Zeile
         for (int i = 0; i < 8; i++)   //erste Zeile wird als erstes geprüft
         {
             if (pieces[i,0].isWhite && pieces[i, 0].hasPiece)     //wo Weiße Chips sind in i-ter Position
             {
-                one.Add(pieces[i,0]);
+                connected.Add(pieces[i,0]);
             }
         }
 
         for (int i = 0; i < 60; i++)   //Max 60 Checks (Besser als while-Schleife, die CPU blockt; Gewisser Wert (z.B.; 10) reicht ANSCHEINEND nicht aus)
         {
-            List<Piece> two = new List<Piece>();    //Alle Pieces, die gefunden wurden, um an zwei Chips dran zu sein, welche auch der richtigen Farbe entsprechen
-            foreach (Piece piece in one)
+            List<Piece> found = new List<Piece>();    //Alle Pieces, die gefunden wurden, um an zwei Chips dran zu sein, welche auch der richtigen Farbe entsprechen
+            foreach (Piece piece in connected)
             {
                 int b = piece.i;
                 int c = piece.j;
@@ -398,9 +398,9 @@ public class Board : MonoBehaviour
                         {
                             if (!cuttableSquare((int)square[k].x, (int)square[k].y))    //cutting
                             {
-                                if (!one.Contains(pieces[(int)neighbor[k].x, (int)neighbor[k].y]))
+                                if (!connected.Contains(pieces[(int)neighbor[k].x, (int)neighbor[k].y]))
                                 {
-                                    two.Add(pieces[(int)neighbor[k].x, (int)neighbor[k].y]);
+                                    found.Add(pieces[(int)neighbor[k].x, (int)neighbor[k].y]);
                                     if ((int)neighbor[k].y == 7)
                                     {
                                         return true;
@@ -415,9 +415,9 @@ public class Board : MonoBehaviour
                     if (neig.x >= 0 && neig.x <= 7 && neig.y >= 0 && neig.y <= 7 && pieces[(int)neig.x, (int)neig.y].hasPiece
                     && pieces[(int)neig.x, (int)neig.y].isWhite)    //valid points and chip at edge and chip-color is correct
                     {
-                        if (!one.Contains(pieces[(int)neig.x, (int)neig.y]))
+                        if (!connected.Contains(pieces[(int)neig.x, (int)neig.y]))
                         {
-                            two.Add(pieces[(int)neig.x, (int)neig.y]);
+                            found.Add(pieces[(int)neig.x, (int)neig.y]);
                             if ((int)neig.y == 7)
                             {
                                 return true;
@@ -426,9 +426,9 @@ public class Board : MonoBehaviour
                     }
                 }
             }
-            foreach (Piece piece in two)
+            foreach (Piece piece in found)
             {
-                one.Add(piece);
+                connected.Add(piece);
             }
         }
         return false;
